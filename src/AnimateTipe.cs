@@ -1,0 +1,7 @@
+using UnityEngine;
+using DG.Tweening;
+
+public enum AnimateTipe
+{
+	move,scale,rotate,fade
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DataScore {
+	public string userName;
+	public string timestamp;
+	public float score;
+	public Texture2D texture;
+}

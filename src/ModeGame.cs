@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum ModeGame
+{
+	Easy = 0, 
+	Normal = 1,
+	Hard = 2
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Utility
+{
+	public enum SoundStats
+	{
+		SoundMenu,
+		SoundGame
+	}
+}
