@@ -11,8 +11,6 @@
 using System;
 using DG.Tweening;
 using Reign;
-using Stats;
-using TwitterKit.MiniJSON;
 using UnityEngine;
 using Utility;
 using Object=UnityEngine.Object;

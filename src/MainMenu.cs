@@ -9,8 +9,6 @@
  */
 using UnityEngine;
 using DG.Tweening;
-using Signals;
-using Signal;
 using System;
 using Reign;
 using System.Collections.Generic;
@@ -60,6 +58,7 @@ public class MainMenu : MonoBehaviour {
 		GameStateManager.Instance.SetData();
 		this.titleMesh.text = GameStateManager.ManifestData.gameName;
 		modeGame = GameStateManager.GetModeGame;
+		modeGameText = GameObject.Find("btn_option").GetComponentInChildren<TextMesh>();
 		// Clearing old boxes first lets UnlockGame call Init again without duplicating the strip.
 		picLevelContainer.transform.DeleteChild();
 		isNoTitle = GameStateManager.ManifestData.noTitle;
