@@ -218,6 +218,7 @@ namespace UnityEngine {
 	public class WWW : IDisposable {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		byte[] body;
+		string url;
 
 		public string error { get; private set; }
 
@@ -229,6 +230,7 @@ namespace UnityEngine {
 		}
 
 		public WWW(string url, byte[] postData, Hashtable headers) {
+			this.url = url;
 			var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, MapHost(url));
 			if (postData != null) {
 				request.Content = new ByteArrayContent(postData);
@@ -277,7 +279,7 @@ namespace UnityEngine {
 		}
 
 		public Texture2D texture {
-			get { return Texture2D.FromPng("www", body); }
+			get { return Texture2D.FromPng(Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath), body); }
 		}
 
 		public void Dispose() {
