@@ -458,4 +458,47 @@ public class JobTests {
 		Assert.Equal(5, again.PromotionDataArray[1].value);
 		Assert.Equal("http://www.gamestudio.example/wordhunt", again.PromotionDataArray[1].linkAndroid);
 	}
+
+	[Fact]
+	public void Scene_components_animate_copy_outline_drag_and_size () {
+		Play.Begin();
+		Player.Start("SplashScreen");
+		GameObject moving = new GameObject("moving");
+		AnimateManager animate = moving.AddComponent<AnimateManager>();
+		int done = 0;
+		animate.onComplete = () => done++;
+		animate.animasiControls = new[] {
+			new AnimasiControl { tipe = AnimateTipe.move, animateValue = new Vector3(2, 1, 0) },
+			new AnimasiControl { tipe = AnimateTipe.scale, animateValue = new Vector3(1, 1, 0), isValueAsAddition = true, duration = 0.5f }
+		};
+		GameObject coming = new GameObject("coming");
+		coming.AddComponent<AnimateManager>().animasiControls = new[] { new AnimasiControl { tipe = AnimateTipe.move, animateValue = new Vector3(3, 0, 0), isReverse = true } };
+		Player.Wait(0.1f);
+		Assert.True(coming.transform.position.x > 2.5f);
+		Player.Wait(1f);
+		Assert.Equal(new Vector3(2, 1, 0), moving.transform.position);
+		Assert.Equal(new Vector3(2, 2, 1), moving.transform.localScale);
+		Assert.Equal(1, done);
+		Assert.Equal(0, coming.transform.position.x, 4);
+
+		GameObject score = new GameObject("score", typeof(TextMesh));
+		score.GetComponent<TextMesh>().text = "Score";
+		score.AddComponent<TextOutline>().color = new Color(1, 0, 0);
+		new GameObject("copy", typeof(TextMesh)).transform.parent = new GameObject("source", typeof(TextMesh), typeof(TextCopy)).transform;
+		GameObject.Find("source").GetComponent<TextMesh>().text = "Hi";
+		GameObject dummy = new GameObject("dummy");
+		dummy.AddComponent<FakeDummy>().Size = new Vector2(20, 10);
+		GameObject rock = new GameObject("rock");
+		rock.AddComponent<TouchController>().SetDefaultPos();
+		Player.Wait(0.1f);
+		Assert.Equal("Score", Play.Text("outline"));
+		Assert.Equal(new Color(1, 0, 0), GameObject.Find("outline").GetComponent<TextMesh>().color);
+		Assert.Equal("Hi", Play.Text("copy"));
+		Assert.Equal(new Vector3(2, 1, 1), dummy.transform.localScale);
+		Assert.Equal("DummyWhite", dummy.GetComponent<SpriteRenderer>().sprite.name);
+		Player.Drag("rock", 100, 0);
+		Assert.InRange(rock.transform.position.x, 0.9f, 1.05f);
+		Player.Wait(1);
+		Assert.InRange(rock.transform.position.x, 0.9f, 1.05f);
+	}
 }
