@@ -3,6 +3,7 @@
  * input, as a player runs it.
  */
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -205,11 +206,13 @@ public class JobTests {
 		Player.Start("Leaderboard");
 		Player.Wait(1.2f);
 		Assert.Equal("DAILY", Play.Text("text_subtitle"));
-		var rows = Player.Show().Split('\n').Where(l => l.StartsWith("row(Clone)/name")).ToList();
-		Assert.Equal(11, rows.Count);
-		Assert.Contains("fast 0", rows[0]);
-		Assert.Contains(me, rows[10]);
-		string mark = Player.Show().Split('\n').Last(l => l.StartsWith("row(Clone)/count")).Split('"')[1];
+		List<string> names = Play.Rows("name");
+		Assert.Equal(11, names.Count);
+		Assert.Contains("fast 0", names.Take(10));
+		Assert.Equal(me, names[10]);
+		float[] scores = Play.Rows("score").Take(10).Select(float.Parse).ToArray();
+		Assert.Equal(scores.OrderBy(t => t), scores);
+		string mark = Play.Rows("count")[10];
 		Assert.StartsWith(">#", mark);
 		Assert.True(int.Parse(mark.Substring(2)) > 10);
 

@@ -69,6 +69,13 @@ static class Play {
 		return GameObject.Find(name).GetComponent<TextMesh>().text;
 	}
 
+	/// <summary>
+	/// One column of the leaderboard's rows, top first.
+	/// </summary>
+	public static List<string> Rows (string column) {
+		return Player.Show().Split('\n').Where(l => l.StartsWith("row(Clone)/" + column)).Select(l => l.Split('"')[1]).ToList();
+	}
+
 	public static Transform Tile (int i) {
 		return GameObject.Find("ParentPic").transform.FindChild("image-" + i);
 	}

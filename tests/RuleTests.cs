@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using Headless;
 using SimpleJSON;
 using UnityEngine;
@@ -76,17 +75,13 @@ public class RuleTests {
 		Player.Wait(1.2f);
 		foreach (string list in new[] { "btn_day", "btn_week", "btn_all" }) {
 			Player.Click(list);
-			Assert.Contains(Rows("name"), n => n == me);
-			float[] scores = Rows("score").Select(float.Parse).ToArray();
+			Assert.Contains(Play.Rows("name"), n => n == me);
+			float[] scores = Play.Rows("score").Select(float.Parse).ToArray();
 			Assert.Equal(scores.OrderBy(s => s), scores);
 		}
 		Player.Click("btn_normal");
 		Player.Wait(1.2f);
-		Assert.DoesNotContain(Rows("name"), n => n == me);
-	}
-
-	static IEnumerable<string> Rows (string column) {
-		return Player.Show().Split('\n').Where(l => l.StartsWith("row(Clone)/" + column)).Select(l => l.Split('"')[1]);
+		Assert.DoesNotContain(Play.Rows("name"), n => n == me);
 	}
 
 	[Fact]
@@ -97,7 +92,7 @@ public class RuleTests {
 		Player.Wait(0.1f);
 		string me = "time " + Guid.NewGuid().ToString().Substring(0, 8);
 		board.SendDataID(me, 83, 1);
-		string stored = new HttpClient().GetStringAsync("http://127.0.0.1:" + Play.Port + "/score/alltime/51/TRUE").Result;
+		string stored = new WWW("http://scoreboard.example/score/alltime/51/TRUE").text;
 		Assert.Contains("{\"username\":\"" + me + "\",\"score\":\"99170\"", stored);
 
 		board.ProsesData("{\"status\":true,\"data\":[{\"username\":\"a\\\"b\",\"score\":\"99170\"}]}", LeaderBoard.ScoreTime.Daily);
