@@ -4,7 +4,6 @@
  * only their clones are live.
  */
 using System.Collections.Generic;
-using DG.Tweening;
 using Headless;
 using UnityEngine;
 using UnityEngine.UI;

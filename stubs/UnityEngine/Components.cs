@@ -3,7 +3,6 @@
  * colliders and the assets they hold. Nothing is drawn; sound is printed.
  */
 using System;
-using System.Xml.Serialization;
 
 namespace UnityEngine {
 	public class Texture : Object {
