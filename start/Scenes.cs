@@ -26,11 +26,9 @@ public static class Scenes {
 		GameObject sound = new GameObject("SoundManager");
 		sound.AddComponent<SoundManager>().Set("SoundIntro", Clip("menu_music")).Set("SoundGame", new[] { Clip("game_music_1"), Clip("game_music_2"), Clip("game_music_3") });
 		SoundEffectsHelper effects = new GameObject("SoundEffectsHelper", typeof(AudioSource)).AddComponent<SoundEffectsHelper>();
-		effects.buttonSound = Clip("click");
 		effects.transSound = Clip("transition");
 		effects.gradeSound = Clip("grade_up");
 		effects.gameOverSound = Clip("game_over");
-		effects.winSound = Clip("win");
 		new GameObject("AdsCalls", typeof(AdsCalls));
 		new GameObject("InterstitialAdDemo", typeof(InterstitialAdDemo));
 		GameObject analytics = new GameObject("AnalyticsManager", typeof(GoogleAnalyticsV3));

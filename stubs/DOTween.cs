@@ -91,9 +91,9 @@ namespace DG.Tweening {
 
 	public static class DOTween {
 		/// <summary>
-		/// Every running tween jumps to its end and calls back; gives how many did.
+		/// Every running tween jumps to its end and calls back.
 		/// </summary>
-		public static int Complete() {
+		public static void Complete() {
 			List<Tween> running = TweenRunner.Tweens;
 			Tween[] all = running.ToArray();
 			running.Clear();
@@ -101,7 +101,6 @@ namespace DG.Tweening {
 				tween.Goto(tween.backwards ? 0 : 1);
 				tween.Complete();
 			}
-			return all.Length;
 		}
 
 		public static bool IsTweening(object targetOrId) {
@@ -111,16 +110,13 @@ namespace DG.Tweening {
 		/// <summary>
 		/// The target's running tweens turn around towards where they began.
 		/// </summary>
-		public static int PlayBackwards(object targetOrId) {
-			int count = 0;
+		public static void PlayBackwards(object targetOrId) {
 			foreach (Tween tween in TweenRunner.Tweens) {
 				if (tween.target == targetOrId && !tween.backwards) {
 					tween.backwards = true;
 					tween.elapsed = tween.delay + tween.duration - (tween.elapsed - tween.delay);
-					count++;
 				}
 			}
-			return count;
 		}
 	}
 
@@ -164,6 +160,10 @@ namespace DG.Tweening {
 		}
 	}
 
+	/// <summary>
+	/// The tweens of a transform or material. The scripts pass snapping false, so no value is
+	/// snapped to whole numbers.
+	/// </summary>
 	public static class ShortcutExtensions {
 		static Tweener To(Transform target, float duration, Func<Vector3> get, Action<Vector3> set, Func<Vector3, Vector3> end) {
 			Vector3 from = Vector3.zero, to = Vector3.zero;
@@ -179,24 +179,20 @@ namespace DG.Tweening {
 			}, t => set(Vector3.Lerp(from, to, t)));
 		}
 
-		static float Snap(float value, bool snapping) {
-			return snapping ? Mathf.Round(value) : value;
-		}
-
-		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) {
-			return To(target, duration, () => target.position, v => target.position = v, from => new Vector3(Snap(endValue.x, snapping), Snap(endValue.y, snapping), Snap(endValue.z, snapping)));
+		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration) {
+			return To(target, duration, () => target.position, v => target.position = v, from => endValue);
 		}
 
 		public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false) {
-			return To(target, duration, () => target.position, v => target.position = v, from => new Vector3(Snap(endValue, snapping), from.y, from.z));
+			return To(target, duration, () => target.position, v => target.position = v, from => new Vector3(endValue, from.y, from.z));
 		}
 
 		public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) {
-			return To(target, duration, () => target.position, v => target.position = v, from => new Vector3(from.x, Snap(endValue, snapping), from.z));
+			return To(target, duration, () => target.position, v => target.position = v, from => new Vector3(from.x, endValue, from.z));
 		}
 
 		public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) {
-			return To(target, duration, () => target.localPosition, v => target.localPosition = v, from => new Vector3(Snap(endValue, snapping), from.y, from.z));
+			return To(target, duration, () => target.localPosition, v => target.localPosition = v, from => new Vector3(endValue, from.y, from.z));
 		}
 
 		public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) {

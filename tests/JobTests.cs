@@ -6,8 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
-using DG.Tweening;
 using Headless;
 using mp;
 using SimpleJSON;

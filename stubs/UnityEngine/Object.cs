@@ -154,9 +154,6 @@ namespace UnityEngine {
 
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") {
-		}
-
 		public GameObject(string name, params Type[] components) {
 			this.name = name;
 			transform = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform();
@@ -229,9 +226,10 @@ namespace UnityEngine {
 			}
 			T found = GetComponent<T>();
 			foreach (Transform child in transform) {
-				if (found == null) {
-					found = child.gameObject.GetComponentInChildren<T>();
+				if (found != null) {
+					break;
 				}
+				found = child.gameObject.GetComponentInChildren<T>();
 			}
 			return found;
 		}

@@ -18,10 +18,6 @@ namespace UnityEngine {
 			return new Vector2(v.x, v.y);
 		}
 
-		public static implicit operator Vector3(Vector2 v) {
-			return new Vector3(v.x, v.y, 0);
-		}
-
 		public override string ToString() {
 			return "(" + x.ToString("0.##") + ", " + y.ToString("0.##") + ")";
 		}
@@ -36,9 +32,6 @@ namespace UnityEngine {
 			this.x = x;
 			this.y = y;
 			this.z = z;
-		}
-
-		public Vector3(float x, float y) : this(x, y, 0) {
 		}
 
 		public static Vector3 zero {
@@ -143,10 +136,6 @@ namespace UnityEngine {
 
 		public static float Clamp01(float value) {
 			return value < 0 ? 0 : value > 1 ? 1 : value;
-		}
-
-		public static float Round(float f) {
-			return (float)Math.Round(f);
 		}
 	}
 
