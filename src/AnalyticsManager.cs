@@ -14,6 +14,7 @@ public class AnalyticsManager : MonoBehaviour
 			{
 				GameObject obj = new GameObject ("AnalyticsManager");
 				_instance = obj.AddComponent<AnalyticsManager> ();
+				_instance.googleAnalytics = obj.AddComponent<GoogleAnalyticsV3> ();
 			}
 			return _instance;
 		}

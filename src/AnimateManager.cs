@@ -63,10 +63,10 @@ public class AnimateManager : MonoBehaviour {
 				switch(tipe)
 				{
 				case AnimateTipe.move : 
-					animateValue.z = this.transform.GetPositionZ();
 					if(animasiControls[i].isValueAsAddition){
 						animateValue += transform.position;
 					}
+					animateValue.z = this.transform.GetPositionZ();
 					
 					t = transform.DOMove(animateValue,duration);
 					break;

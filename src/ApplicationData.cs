@@ -259,7 +259,7 @@ public class ApplicationData : MonoBehaviour
     {
         int timerLevel = levelCount / 9;
         if (timerLevel > 3)
-            timerLevel = 2;
+            timerLevel = 3;
 
         return timerLevel;
     }

@@ -34,11 +34,11 @@ public class ButtonComponent : MonoBehaviour {
 			cam = GameObject.Find ("Main Camera").GetComponent<Camera> ();
 		}
 		spriteRender = GetComponent<SpriteRenderer> ();
-		if (collider2D == null) {
+		if (GetComponent<BoxCollider2D>() == null) {
 			b2 = gameObject.AddComponent(typeof(BoxCollider2D)) as BoxCollider2D;
 			b2.isTrigger =true;
 		} else {
-			b2 = collider2D as BoxCollider2D;
+			b2 = GetComponent<BoxCollider2D>();
 		}
 
 		

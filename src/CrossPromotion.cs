@@ -24,8 +24,10 @@ public class CrossPromotion {
 	[XmlArray("PromotionDataArray"), XmlArrayItem("PromotionData")]
 	public PromotionData[] PromotionDataArray; 
 
+	[XmlIgnore]
 	public Texture[] PromotionImagesIcon;
 
+	[XmlIgnore]
 	public Texture[] PromotionImagesPeek;
 
     public void Save(string path)

@@ -171,12 +171,12 @@ public class GamePlayManager : MonoBehaviour {
 	}
 	void Update() {
 		
-		if (Input.GetKey (KeyCode.Escape)) {
+		if (Input.GetKeyDown (KeyCode.Escape)) {
 
 			switch(instance.gameStatus){
 				case GameStatus.Intro:
 					// The rating dialog repeats until "okelah" is set to 1. While it is open,
-					// isOnRating blocks new dialogs from a held Escape key.
+					// isOnRating blocks new dialogs from another Escape press.
 					if(EncryptedPlayerPrefs.GetInt("okelah") == 0){
 						if(!isOnRating){
 							isOnRating = true;

@@ -58,7 +58,7 @@ public class GuiTextField : MonoBehaviour {
 		}
 		
 		if(text.Length > 14)
-			text = text.Substring(0,13);
+			text = text.Substring(0,14);
 		
 		textField.text = text;
 		

@@ -99,7 +99,7 @@ public class LeaderBoard : MonoBehaviour {
 
 	public void Call()
 	{
-		Show(0);
+		Show(currentIDShow);
 	}
 	public void Show(int idShow)
 	{
@@ -253,7 +253,7 @@ public class LeaderBoard : MonoBehaviour {
 	
 							
 							count1.text = ">#"+cReal;	
-							
+							break;
 						}
 					}
 				}
@@ -392,7 +392,7 @@ public class LeaderBoard : MonoBehaviour {
 		
 		Hashtable postHeader = new Hashtable();
 		postHeader.Add("Content-Type", "text/json");
-		postHeader.Add("Content-Length", jsonString.Length.ToString());
+		postHeader.Add("Content-Length", encoding.GetBytes(jsonString).Length.ToString());
 		
 		
 		print ( "jsonString: " + jsonString );
@@ -421,9 +421,9 @@ public class LeaderBoard : MonoBehaviour {
 		StopCoroutine("getWeekly");
 		StopCoroutine("getAllTime");
 		
-		StartCoroutine(getDaily());
-		StartCoroutine(getWeekly());
-		StartCoroutine(getAllTime());
+		StartCoroutine("getDaily");
+		StartCoroutine("getWeekly");
+		StartCoroutine("getAllTime");
 	}
 	
 	
@@ -446,6 +446,7 @@ public class LeaderBoard : MonoBehaviour {
 		else
 		{
 			Debug.Log("Fail Daily");
+			request.Dispose();
 		}
 	}
 	
@@ -468,6 +469,7 @@ public class LeaderBoard : MonoBehaviour {
 		else
 		{
 			Debug.Log("Fail Weekly");
+			request1.Dispose();
 		}
 		
 	}
@@ -491,6 +493,7 @@ public class LeaderBoard : MonoBehaviour {
 		else
 		{
 			Debug.Log("Fail Alltime");
+			request3.Dispose();
 		}
 		
 		

@@ -36,6 +36,7 @@ public class PromotionManager : MonoBehaviour
 
 
 	private int idPromote;
+	private int iconsDone;
 	private string pathApps;
 	private int waitTimer = 15;
 	[HideInInspector]
@@ -82,6 +83,7 @@ public class PromotionManager : MonoBehaviour
 		while (!www.isDone) 
 			yield return null;
 		print("text :" + www.text);
+		if (www.error != null) yield break;
 
 		promotionInfo = PromotionInfo.LoadFromText(www.text);
 		int idCatagories = Random.Range(0, promotionInfo.files.Length);
@@ -90,6 +92,7 @@ public class PromotionManager : MonoBehaviour
 		while (!www.isDone) 
 			yield return null;
 		print("text :" + www.text);
+		if (www.error != null) yield break;
 
 		crossPromotion = CrossPromotion.LoadFromText(www.text);
 
@@ -119,9 +122,9 @@ public class PromotionManager : MonoBehaviour
 		{
 			crossPromotion.PromotionImagesIcon[i] = www.texture;
 			Texture2D t = www.texture as Texture2D;
-			if (i == crossPromotion.PromotionDataArray.Length - 1) {
-				ShowPromotions ();
-			}
+		}
+		if (++iconsDone == crossPromotion.PromotionDataArray.Length) {
+			ShowPromotions ();
 		}
 	}
 
@@ -320,7 +323,7 @@ public class PromotionManager : MonoBehaviour
 			Texture2D T2 = CrossPromo.PromotionImagesIcon[i] as Texture2D;
 
 			try {
-				tempObj.transform.FindChild("icon").GetComponent<Image>().sprite = Sprite.Create(T2,new Rect(0f,0f,T2.width,T2.height),new Vector2(0.5f,0.5f));
+				if (T2 != null) tempObj.transform.FindChild("icon").GetComponent<Image>().sprite = Sprite.Create(T2,new Rect(0f,0f,T2.width,T2.height),new Vector2(0.5f,0.5f));
 				tempObj.transform.FindChild("title").GetComponent<Text>().text = data.name;
 				tempObj.transform.FindChild("description").GetComponent<Text>().text = data.description;
 

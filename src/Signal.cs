@@ -33,18 +33,18 @@ public class Signal
 	
 	public void Invoke(object value)
 	{
-		if (argType != null)
+		if (!string.IsNullOrEmpty(argType))
 		{
 			if (target != null && !string.IsNullOrEmpty(method))
 			{
-				if (argType.Equals(value.GetType().FullName))
+				if (value != null && argType.Equals(value.GetType().FullName))
 				{
 					target.SendMessage(method, value, SendMessageOptions.RequireReceiver);
 				}
 				else
 				{
 					Debug.LogError("Incorrect parameter type, expected [" + argType +
-					               "], got [" + value.GetType().FullName + "].");
+					               "], got [" + (value == null ? "null" : value.GetType().FullName) + "].");
 				}
 			}
 		}

@@ -36,8 +36,11 @@ public class SwipeManager : MonoBehaviour {
 			// A direction fires only when the other normalized component lies strictly between
 			// -0.5 and 0.5, which is within 30 degrees of its axis. A drag of (30,100) normalizes
 			// to about (0.29,0.96) and counts as up. A 45-degree diagonal fires nothing, and so
-			// does a click without movement, since normalizing a zero vector gives zero.
+			// does a move shorter than dragDistance.
 			currentSwipe = new Vector3(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y, secondPressPos.z - firstPressPos.z);
+			if(currentSwipe.magnitude < dragDistance){
+				return;
+			}
 
 			//normalize the 2d vector
 			currentSwipe.Normalize();

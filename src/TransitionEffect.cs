@@ -20,7 +20,7 @@ public class TransitionEffect : MonoBehaviour
 					GameObject g = new GameObject("TransitionManager");	
 					print("awake call");
 					_instance = g.AddComponent<TransitionEffect>();
-					_instance.SetData(); //call the setdata method instead of awake thata the moment the instance is called
+					if(_instance.sr == null) _instance.SetData(); //Awake has already called SetData when it made this the instance
 				}
 				DontDestroyOnLoad(_instance.gameObject);
 			}
@@ -127,6 +127,7 @@ public class TransitionEffect : MonoBehaviour
 
     IEnumerator FadeOut(float time)
     {
+		string scene = nextScene;
 		renderer.enabled = true;
         Color initialColor = sr.color;
 
@@ -143,6 +144,10 @@ public class TransitionEffect : MonoBehaviour
             t += Time.deltaTime * (1 / fadeDuration);
         }
 		renderer.enabled = false;
+		if (scene != string.Empty)
+		{
+			Application.LoadLevel(scene);
+		}
 		yield return null;
     }
 

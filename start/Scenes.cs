@@ -173,6 +173,7 @@ public static class Scenes {
 
 	static void Swipes (GameObject target, string left, string right, string up, string down) {
 		SwipeManager swipe = new GameObject("SwipeManager", typeof(SwipeManager)).GetComponent<SwipeManager>();
+		swipe.dragDistance = 50;
 		swipe.objectListenerLeft = new Signal { target = target, method = left };
 		swipe.objectListenerRight = new Signal { target = target, method = right };
 		swipe.objectListenerUp = new Signal { target = target, method = up };

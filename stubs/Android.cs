@@ -3,6 +3,7 @@
  * player activity, the game's own activity (a name prompt and sharing) and the operator billing
  * SDK, which answers unpaid: the operator is not supported, there are no prices and no history.
  */
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Headless;
@@ -82,7 +83,8 @@ namespace Android {
 	/// <summary>
 	/// mp.unity3d.MpBridge of the billing SDK. A payment queues its message id under the
 	/// PlayerPrefs key that MpJVMBridge polls, when broadcasts are on; its response is Failed
-	/// with credit "0", announced by NotifyResponseReady to the "MpInstance" object.
+	/// with credit "0", announced by NotifyResponseReady to the "MpInstance" object on the next
+	/// frame, as a message from Java arrives.
 	/// </summary>
 	public static class MpBridge {
 		const string WalletPrefsKey = "mp.unity.prefs";
@@ -124,6 +126,14 @@ namespace Android {
 		}
 
 		public static void QueryPaymentResponse(long messageId) {
+			GameObject instance = GameObject.Find("MpInstance");
+			if (instance != null) {
+				instance.GetComponent<MonoBehaviour>().StartCoroutine(Answer(instance, messageId));
+			}
+		}
+
+		static IEnumerator Answer(GameObject instance, long messageId) {
+			yield return null;
 			string[] payment;
 			payments.TryGetValue(messageId, out payment);
 			responseBillingStatus = Failed;
@@ -137,10 +147,7 @@ namespace Android {
 			responseProductName = payment == null ? "" : payment[1];
 			responseServiceId = payment == null ? "" : payment[2];
 			responseUserId = "";
-			GameObject instance = GameObject.Find("MpInstance");
-			if (instance != null) {
-				instance.SendMessage("NotifyResponseReady", "");
-			}
+			instance.SendMessage("NotifyResponseReady", "");
 		}
 
 		public static string getFetchedPriceDataJoined(string serviceId, string appSecret) {

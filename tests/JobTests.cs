@@ -219,6 +219,7 @@ public class JobTests {
 		Player.Click("btn_hard");
 		Player.Wait(1.2f);
 		Assert.Equal("No Result", Play.Text("header"));
+		Assert.Equal("ALL TIME", Play.Text("text_subtitle"));
 		Player.Click("btn_back");
 		Player.Wait(1.2f);
 		Assert.Equal("Menu", Application.loadedLevelName);
@@ -252,7 +253,7 @@ public class JobTests {
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("okelah"));
 		Assert.Contains("store: review page", Play.Log);
 		Transform prompt = GameObject.Find("PromptPanel").transform;
-		Player.Key("Escape");
+		Player.Key("Escape", 1);
 		Player.Wait(0.6f);
 		Assert.Equal(0, prompt.position.y, 3);
 		Player.Key("Escape");
@@ -298,6 +299,16 @@ public class JobTests {
 		Assert.Equal(new[] { "Block Drop", "Word Hunt" }, titles);
 		Player.Click("download_button");
 		Assert.Contains("application: open http://www.gamestudio.example/blockdrop", Play.Log);
+
+		string cross = Path.Combine(AppContext.BaseDirectory, "Promotion", "cross"), broken = Directory.CreateDirectory(Path.Combine(cross, "..", "broken")).FullName;
+		File.WriteAllText(Path.Combine(broken, "promotion_info.xml"), File.ReadAllText(Path.Combine(cross, "promotion_info.xml")).Replace("/cross", "/broken"));
+		File.WriteAllText(Path.Combine(broken, "games.xml"), File.ReadAllText(Path.Combine(cross, "games.xml")).Replace("icon_a", "missing").Replace("icon_c", "missing"));
+		Play.Begin();
+		Player.Start("GamesBoard");
+		GameObject.Find("PromotionManager").GetComponent<PromotionManager>().Set("pathAds", "http://promo-host.example/broken/promotion_info.xml");
+		Player.Wait(0.1f);
+		titles = Player.Show().Split('\n').Where(l => l.Contains("/title ")).Select(l => l.Split('"')[1]);
+		Assert.Equal(new[] { "Block Drop", "Word Hunt" }, titles);
 	}
 
 	static string Prompt () {
@@ -358,6 +369,9 @@ public class JobTests {
 		AnalyticsManager.LogShop("Diamonds", 3);
 		Assert.Contains("analytics: UA-AND-1 event GameOver / GhostHit / 12 / 12", Play.Log);
 		Assert.Contains("analytics: UA-AND-1 event Shop / Diamonds / 3 / 3", Play.Log);
+		Player.Start("SplashScreen");
+		AnalyticsManager.LogEvent("Level", 2);
+		Assert.Contains("event DataGame / Level / 2 / 2", Play.Log);
 	}
 
 	[Fact]
@@ -373,6 +387,12 @@ public class JobTests {
 		Player.Wait(0.5f);
 		Assert.Equal(MessageStatus.Failed, response.billingStatus);
 		Assert.Equal(0, credits);
+		PaymentResponse first = null, second = null;
+		MpUtils.QueryPaymentResponse(1, r => first = r);
+		MpUtils.QueryPaymentResponse(2, r => second = r);
+		Player.Wait(0.1f);
+		Assert.Equal(1, first.messageId);
+		Assert.Equal(2, second.messageId);
 	}
 
 	[Fact]
@@ -411,7 +431,7 @@ public class JobTests {
 		Assert.Equal(2, PlayerPrefs.GetInt("ScoreRank5"));
 		Assert.Equal(65, PlayerPrefs.GetFloat("ScoreBest5"));
 		Assert.Equal(1, ApplicationData.GetRankCount(2));
-		Assert.Equal(2, ApplicationData.GetTimerLevel(40));
+		Assert.Equal(3, ApplicationData.GetTimerLevel(40));
 		Assert.Equal(1f, ApplicationData.GetTimerTime(7));
 		Assert.Equal(4, ApplicationData.GetRankLevel(30));
 		Assert.Equal("Ghost Hit", ApplicationData.GetDataJudul(0));
@@ -453,6 +473,7 @@ public class JobTests {
 		CrossPromotion list = CrossPromotion.Load(Path.Combine(folder, "Promotion", "cross", "games.xml"));
 		Assert.Equal(new[] { "Block Drop", "Word Hunt", "Picture Puzzle" }, list.PromotionDataArray.Select(p => p.name));
 		string saved = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+		list.PromotionImagesIcon = new Texture[] { Resources.Load<Texture2D>("DummyWhite") };
 		list.Save(saved);
 		CrossPromotion again = CrossPromotion.LoadFromText(File.ReadAllText(saved));
 		Assert.Equal("More Games", again.title);
@@ -472,6 +493,9 @@ public class JobTests {
 			new AnimasiControl { tipe = AnimateTipe.move, animateValue = new Vector3(2, 1, 0) },
 			new AnimasiControl { tipe = AnimateTipe.scale, animateValue = new Vector3(1, 1, 0), isValueAsAddition = true, duration = 0.5f }
 		};
+		GameObject deep = new GameObject("deep");
+		deep.transform.position = new Vector3(0, 0, -1);
+		deep.AddComponent<AnimateManager>().animasiControls = new[] { new AnimasiControl { tipe = AnimateTipe.move, animateValue = new Vector3(1, 0, 0), isValueAsAddition = true } };
 		GameObject coming = new GameObject("coming");
 		coming.AddComponent<AnimateManager>().animasiControls = new[] { new AnimasiControl { tipe = AnimateTipe.move, animateValue = new Vector3(3, 0, 0), isReverse = true } };
 		Player.Wait(0.1f);
@@ -479,6 +503,7 @@ public class JobTests {
 		Player.Wait(1f);
 		Assert.Equal(new Vector3(2, 1, 0), moving.transform.position);
 		Assert.Equal(new Vector3(2, 2, 1), moving.transform.localScale);
+		Assert.Equal(new Vector3(1, 0, -1), deep.transform.position);
 		Assert.Equal(1, done);
 		Assert.Equal(0, coming.transform.position.x, 4);
 

@@ -131,6 +131,7 @@ public class RuleTests {
 		Play.Begin();
 		Play.Menu();
 		Transform strip = GameObject.Find("picLevelContainer").transform;
+		Player.Drag("title", -2, 1);
 		Player.Drag("title", 100, 100);
 		Assert.DoesNotContain("Left", Play.Log);
 		Assert.DoesNotContain("UP", Play.Log);
@@ -156,6 +157,8 @@ public class RuleTests {
 		Assert.Contains("Incorrect parameter type, expected [System.Int32], got [System.Int64].", Play.Log);
 		signal.Invoke(7);
 		Assert.Equal(7, ApplicationData.currentLevel);
+		new Signal { target = signal.target, method = "CallInputName", argType = "" }.Invoke(7);
+		Assert.Contains("prompt: Input Name", Play.Log);
 		new Signal { target = signal.target, method = "Missing" }.Invoke();
 		Assert.Contains("ERROR: SendMessage Missing has no receiver!", Play.Log);
 	}
@@ -208,7 +211,7 @@ public class RuleTests {
 		List<Sprite> frames = Enumerable.Range(0, 4).Select(i => Frame("f" + i)).ToList();
 		AnimatorEx animator = new GameObject("animator").AddComponent<AnimatorEx>();
 		animator.spriteExArray = new[] { new SpriteOfSprite { frames = frames } };
-		animator.playSpeed = 0.02f;
+		animator.playSpeed = 0.01f;
 		animator.isPlaying = true;
 		int ends = 0;
 		animator.endCurrentAnimate = () => ends++;
@@ -221,6 +224,8 @@ public class RuleTests {
 		Assert.Equal(1, ends);
 		animator.SetAnimateID(7);
 		Assert.Equal(0, animator.currentIDAnimate);
+		animator.PrevFrame();
+		Assert.Equal(3, animator.currentFrame);
 
 		SpriteEx sprite = new GameObject("sprite").AddComponent<SpriteEx>();
 		sprite.frames = frames.Take(3).ToList();

@@ -74,9 +74,8 @@ namespace Utility
                 if (isPlaying)
                 {
                     // The timer grows only while playing, so a stopped animator stops advancing.
-                    // For example, playSpeed 1 with a fixed step of 0.02 advances one frame every
-                    // 50 updates.
-                    timer += Time.fixedDeltaTime;
+                    // For example, playSpeed 1 advances one frame a second.
+                    timer += Time.deltaTime;
                 }
 
                 if (timer >= playSpeed)
@@ -107,9 +106,9 @@ namespace Utility
 
         public void SetFrame(int id)
         {
-            if (id > spriteExArray[currentIDAnimate].frames.Count)
+            if (id >= spriteExArray[currentIDAnimate].frames.Count)
             {
-                id = spriteExArray[currentIDAnimate].frames.Count;
+                id = spriteExArray[currentIDAnimate].frames.Count - 1;
             }
 
             currentFrame = id;
@@ -133,7 +132,7 @@ namespace Utility
             nextFrame--;
             if (nextFrame < 0)
             {
-                nextFrame = spriteExArray[currentIDAnimate].frames.Count;
+                nextFrame = spriteExArray[currentIDAnimate].frames.Count - 1;
             }
 
             currentFrame = nextFrame;

@@ -121,7 +121,7 @@ namespace Utility{
 					currentFrame = defFrame;
 				}
 			}
-			timer += Time.fixedDeltaTime;
+			timer += Time.deltaTime;
 			if (timer >= playSpeed) {
 				timer = 0;
 				if (isPlaying) {

@@ -117,11 +117,11 @@ namespace mp {
 			return -1L;
 		}
 
-		public PaymentResponse lastPaymentResponse;
+		public Dictionary<long, PaymentResponse> lastPaymentResponse = new Dictionary<long, PaymentResponse>();
 
 		private IEnumerator QueryPaymentResponseCoroutine(long messageId, System.Action<PaymentResponse> callback) {
 			var _ = instance;//Gets the instance created
-			lastPaymentResponse = null;
+			lastPaymentResponse.Remove(messageId);
 			AndroidJavaClass obj = new AndroidJavaClass("mp.unity3d.MpBridge");
 
 			obj.CallStatic("QueryPaymentResponse", messageId);
@@ -130,13 +130,13 @@ namespace mp {
 				yield break;
 			}
 
-			while (lastPaymentResponse == null) {
+			while (!lastPaymentResponse.ContainsKey(messageId)) {
 				yield return 1;
 			}
 			
-			callback(lastPaymentResponse);
+			callback(lastPaymentResponse[messageId]);
 
-			lastPaymentResponse = null;
+			lastPaymentResponse.Remove(messageId);
 		}
 
 		private IEnumerator QueryPurchaseHistoryCoroutine(string serviceId, string appSecret, int timeout, System.Action<List<PaymentResponse>> callback) {
@@ -163,7 +163,8 @@ namespace mp {
 		// Escucha la respuesta de Java
 		public void NotifyResponseReady(string dontCareArg) {
 
-			lastPaymentResponse = MakePaymentResponse();
+			PaymentResponse response = MakePaymentResponse();
+			lastPaymentResponse[response.messageId] = response;
 		}
 		
 		/**

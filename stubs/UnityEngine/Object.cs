@@ -423,11 +423,20 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Stops this behaviour's coroutines that run the iterator method of that name.
+		/// Starts the iterator method of that name, so that StopCoroutine can stop it by name.
+		/// </summary>
+		public Coroutine StartCoroutine(string methodName) {
+			Coroutine c = StartCoroutine((IEnumerator)Player.Method(GetType(), methodName, 0).Invoke(this, null));
+			c.methodName = methodName;
+			return c;
+		}
+
+		/// <summary>
+		/// Stops this behaviour's coroutines started by that method name.
 		/// </summary>
 		public void StopCoroutine(string methodName) {
 			foreach (Coroutine c in Player.coroutines) {
-				if (c.owner == this && c.routine.GetType().Name.StartsWith("<" + methodName + ">")) {
+				if (c.owner == this && c.methodName == methodName) {
 					c.done = true;
 				}
 			}
@@ -460,6 +469,7 @@ namespace UnityEngine {
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
+		internal string methodName;
 		internal int frame;
 		internal bool done;
 		object waitFor;

@@ -42,6 +42,7 @@ namespace UnityEngine {
 
 	public static class Input {
 		internal static KeyCode held;
+		internal static bool keyDown;
 		internal static bool mouseDown;
 		internal static bool mouseUp;
 
@@ -49,6 +50,10 @@ namespace UnityEngine {
 
 		public static bool GetKey(KeyCode key) {
 			return key != KeyCode.None && key == held;
+		}
+
+		public static bool GetKeyDown(KeyCode key) {
+			return keyDown && GetKey(key);
 		}
 
 		public static bool GetMouseButtonDown(int button) {
