@@ -20,7 +20,7 @@ public class GuiTextField : MonoBehaviour {
 		
 		defPos = transform.position;
 		
-		textField = transform.Find("text").GetComponent<TextMesh>();;
+		textField = transform.Find("text").GetComponent<TextMesh>();
 		
 	}
 	
@@ -42,7 +42,7 @@ public class GuiTextField : MonoBehaviour {
 			}else{
 				if(isShowing){
 					isShowing = false;
-					AnimateManager amc = (AnimateManager)GetComponent<AnimateManager>();
+					AnimateManager amc = GetComponent<AnimateManager>();
 					amc.animasiControls[0].animateValue.x = defPos.x;
 					amc.animasiControls[0].animateValue.y = defPos.y;
 					amc.PlayTweens();
@@ -72,7 +72,7 @@ public class GuiTextField : MonoBehaviour {
 		if(!TouchScreenKeyboard.visible)
 		{
 			keyboard = TouchScreenKeyboard.Open (text);
-			AnimateManager amc = (AnimateManager)GetComponent<AnimateManager>();
+			AnimateManager amc = GetComponent<AnimateManager>();
 			amc.animasiControls[0].animateValue.x = toPos.x;
 			amc.animasiControls[0].animateValue.y = toPos.y;
 			amc.PlayTweens();
@@ -86,7 +86,7 @@ public class GuiTextField : MonoBehaviour {
 		if(!TouchScreenKeyboard.visible)
 		{
 			keyboard = TouchScreenKeyboard.Open (text);
-			AnimateManager amc = (AnimateManager)GetComponent<AnimateManager>();
+			AnimateManager amc = GetComponent<AnimateManager>();
 			amc.animasiControls[0].animateValue.x = toPos.x;
 			amc.animasiControls[0].animateValue.y = toPos.y;
 			amc.PlayTweens();

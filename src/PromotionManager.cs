@@ -121,7 +121,6 @@ public class PromotionManager : MonoBehaviour
 		if(www.error == null)
 		{
 			crossPromotion.PromotionImagesIcon[i] = www.texture;
-			Texture2D t = www.texture as Texture2D;
 		}
 		if (++iconsDone == crossPromotion.PromotionDataArray.Length) {
 			ShowPromotions ();
@@ -194,10 +193,10 @@ public class PromotionManager : MonoBehaviour
 	}
 
 	private void SetMoreGameImage(){
-		Texture2D T = moreGamePeek.texture as Texture2D;
+		Texture2D T = moreGamePeek.texture;
 		transform.gameObject.transform.FindChild("Canvas").FindChild("peekImage").gameObject.GetComponent<Image>().sprite = Sprite.Create(T,new Rect(0f,0f,T.width,T.height),new Vector2(0f,1f));
 		
-		Texture2D T2 = moreGameIcon.texture as Texture2D;
+		Texture2D T2 = moreGameIcon.texture;
 		transform.gameObject.transform.FindChild("PromptPanel").transform.FindChild("text").gameObject.GetComponent<TextMesh>().text =  "More Games";
 		transform.gameObject.transform.FindChild("PromptPanel").transform.FindChild("bannerImage").gameObject.GetComponent<SpriteRenderer>().sprite = Sprite.Create(T2,new Rect(0f,0f,T2.width,T2.height),new Vector2(0.5f,0.5f));
 	}
