@@ -160,7 +160,6 @@ public class Game9Puzzle : MonoBehaviour {
 		int dimSq = dimension*dimension;
 		GameStateManager.CurrentSpriteArr = new Sprite[dimSq];
 		Texture2D tex = allData[GameStateManager.IdLevel].texture;
-		Rect rect = tex.GetRect();
 		// tex.width and dimension are both ints, so the division truncates before conversion to
 		// float. A 512-pixel width with dimension 3 gives 170-pixel tiles, and the remaining 2
 		// pixels go unused.

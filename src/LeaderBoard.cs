@@ -373,8 +373,7 @@ public class LeaderBoard : MonoBehaviour {
 	public IEnumerator SendData(string username,float score)
 	{
 		
-		bool lowestScore = isLowerScore;
-		if(lowestScore)
+		if(isLowerScore)
 			score = normalizeScore-score;
 		
 		
@@ -524,7 +523,6 @@ public class LeaderBoard : MonoBehaviour {
 	{
 		JSONNode node = JSONNode.Parse(text);
 		List<DataScore> lisData = new List<DataScore>();
-		bool LowerScore = isLowerScore;
 		if(node["status"].AsBool == true)
 		{
 			
@@ -537,7 +535,7 @@ public class LeaderBoard : MonoBehaviour {
 				lisData.Add(new DataScore ()
 				            {userName = dat["username"].Value , 
 					timestamp =dat["timestamp"].Value , 
-					score = LowerScore ? normalizeScore - dat["score"].AsInt / 10f: dat["score"].AsInt / 10f
+					score = isLowerScore ? normalizeScore - dat["score"].AsInt / 10f: dat["score"].AsInt / 10f
 				});
 
 

@@ -24,14 +24,11 @@ public class LeaderBoardButton : MonoBehaviour {
                 LeaderBoard.instance.Show(2); break;
 
             case "btn_easy":
-                    int idlb = 0;
-                LeaderBoard.instance.ResetShow(idlb); break;
+                LeaderBoard.instance.ResetShow(0); break;
             case "btn_normal":
-                    idlb = 1;
-                LeaderBoard.instance.ResetShow(idlb); break;
+                LeaderBoard.instance.ResetShow(1); break;
             case "btn_hard":
-                    idlb = 2;
-                    LeaderBoard.instance.ResetShow(idlb); break;
+                LeaderBoard.instance.ResetShow(2); break;
 
 
             case "btn_back":

@@ -54,7 +54,6 @@ public class MainMenu : MonoBehaviour {
 
 	void Init ()
 	{
-		bool isRateGame = EncryptedPlayerPrefs.GetInt("okelah") == 1 ? true : false;
 		GameStateManager.Instance.SetData();
 		this.titleMesh.text = GameStateManager.ManifestData.gameName;
 		modeGame = GameStateManager.GetModeGame;
@@ -321,7 +320,6 @@ public class MainMenu : MonoBehaviour {
 		GameStateManager.CurrentSpriteArr = new Sprite[lPecah];
 
 		Texture2D tex = sprites[idLevel].texture;
-		Rect rect = tex.GetRect();
 		// Integer division before the float conversion: a 600-pixel-wide texture on Normal gives
 		// 150, while 601 would also give 150.
 		float width = tex.width / i;
