@@ -324,14 +324,14 @@ public class GamePlayManager : MonoBehaviour {
 		if (result == MessageBoxResult.Ok)
 		{
 			EncryptedPlayerPrefs.SetInt("okelah",1);
-			MarketingDesc encodeD = new MarketingDesc();
-			encodeD.Editor_URL = "http://quavilio.example/";
-			encodeD.Win8_PackageFamilyName = "";
-			encodeD.iOS_AppID = "";
-			encodeD.BB10_AppID = "";
-			encodeD.Android_MarketingStore = MarketingStores.GooglePlay;
-			encodeD.Android_GooglePlay_BundleID = GameStateManager.ManifestData.bundleId;
-			MarketingManager.OpenStoreForReview(encodeD);
+			MarketingDesc marketingDesc = new MarketingDesc();
+			marketingDesc.Editor_URL = "http://quavilio.example/";
+			marketingDesc.Win8_PackageFamilyName = "";
+			marketingDesc.iOS_AppID = "";
+			marketingDesc.BB10_AppID = "";
+			marketingDesc.Android_MarketingStore = MarketingStores.GooglePlay;
+			marketingDesc.Android_GooglePlay_BundleID = GameStateManager.ManifestData.bundleId;
+			MarketingManager.OpenStoreForReview(marketingDesc);
 		}
 		else if(result == MessageBoxResult.Cancel)
 		{

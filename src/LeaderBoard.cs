@@ -452,23 +452,23 @@ public class LeaderBoard : MonoBehaviour {
 	public IEnumerator getWeekly()
 	{
 		string getScoreWeekly = "http://scoreboard.example/score/weekly/"+App_ID+"/TRUE?"+GetRandom();
-		WWW request1 = null;
+		WWW request = null;
 		
-			request1 = new WWW(getScoreWeekly);
-		yield return request1;
+			request = new WWW(getScoreWeekly);
+		yield return request;
 		
 		
-		if(request1.error==null)
+		if(request.error==null)
 		{
 			
-			Debug.Log("Result weekly : "+request1.text);	
-			ProsesData(request1.text,ScoreTime.Weekly);
-			request1.Dispose();
+			Debug.Log("Result weekly : "+request.text);	
+			ProsesData(request.text,ScoreTime.Weekly);
+			request.Dispose();
 		}
 		else
 		{
 			Debug.Log("Fail Weekly");
-			request1.Dispose();
+			request.Dispose();
 		}
 		
 	}
@@ -476,23 +476,23 @@ public class LeaderBoard : MonoBehaviour {
 	public IEnumerator getAllTime()
 	{
 		string getScoreAlltime = "http://scoreboard.example/score/alltime/"+App_ID+"/TRUE?"+GetRandom();
-		WWW request3 = null;
+		WWW request = null;
 		
-		request3 = new WWW(getScoreAlltime);
-		yield return request3;
+		request = new WWW(getScoreAlltime);
+		yield return request;
 		
 		
-		if(request3.error==null)
+		if(request.error==null)
 		{
 			
-			Debug.Log("Result Alltime : "+request3.text);
-			ProsesData(request3.text,ScoreTime.All_Time);
-			request3.Dispose();
+			Debug.Log("Result Alltime : "+request.text);
+			ProsesData(request.text,ScoreTime.All_Time);
+			request.Dispose();
 		}
 		else
 		{
 			Debug.Log("Fail Alltime");
-			request3.Dispose();
+			request.Dispose();
 		}
 		
 		

@@ -48,12 +48,12 @@ public class ManifestContainer
         XmlTextReader reader = new XmlTextReader(textReader);
         reader.XmlResolver = null;
 
-        ManifestContainer levelFile = (ManifestContainer)serializer.Deserialize(reader);
+        ManifestContainer manifest = (ManifestContainer)serializer.Deserialize(reader);
 
         textReader.Close();
         reader.Close();
 
-		return levelFile;
+		return manifest;
 	}
 }
 

@@ -189,21 +189,21 @@ namespace mp {
 
 		// Must match what is in Java unity3dbridgeclass
 		private static PaymentResponse MakePaymentResponse() {
-			AndroidJavaClass x = new AndroidJavaClass("mp.unity3d.MpBridge");
+			AndroidJavaClass unity3dBridgeClass = new AndroidJavaClass("mp.unity3d.MpBridge");
 
 			//Aquí procedemos a hacer el objeto PaymentResponse
 			PaymentResponse response = new PaymentResponse();
-			response.billingStatus = (MessageStatus) x.GetStatic<int>("responseBillingStatus");
-			response.creditAmount = x.GetStatic<string>("responseCreditAmount");
-			response.creditName = x.GetStatic<string>("responseCreditName");
-			response.date = new System.DateTime(x.GetStatic<long>("responseDateTicks"));
-			response.messageId = x.GetStatic<long>("responseMessageId");
-			response.paymentCode = x.GetStatic<string>("responsePaymentCode");
-			response.priceAmount = x.GetStatic<string>("responsePriceAmount");
-			response.priceCurrency = x.GetStatic<string>("responsePriceCurrency");
-			response.productName = x.GetStatic<string>("responseProductName");
-			response.serviceId = x.GetStatic<string>("responseServiceId");
-			response.userId = x.GetStatic<string>("responseUserId");
+			response.billingStatus = (MessageStatus) unity3dBridgeClass.GetStatic<int>("responseBillingStatus");
+			response.creditAmount = unity3dBridgeClass.GetStatic<string>("responseCreditAmount");
+			response.creditName = unity3dBridgeClass.GetStatic<string>("responseCreditName");
+			response.date = new System.DateTime(unity3dBridgeClass.GetStatic<long>("responseDateTicks"));
+			response.messageId = unity3dBridgeClass.GetStatic<long>("responseMessageId");
+			response.paymentCode = unity3dBridgeClass.GetStatic<string>("responsePaymentCode");
+			response.priceAmount = unity3dBridgeClass.GetStatic<string>("responsePriceAmount");
+			response.priceCurrency = unity3dBridgeClass.GetStatic<string>("responsePriceCurrency");
+			response.productName = unity3dBridgeClass.GetStatic<string>("responseProductName");
+			response.serviceId = unity3dBridgeClass.GetStatic<string>("responseServiceId");
+			response.userId = unity3dBridgeClass.GetStatic<string>("responseUserId");
 
 			return response;
 		}
