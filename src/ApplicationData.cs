@@ -252,22 +252,22 @@ public class ApplicationData : MonoBehaviour
 
     public static float GetTimerTime(int levelCount)
     {
-        return instance.timerSpeedLevel[levelCount / 3];
+        return instance.timerSpeedLevel[levelCount / SPEED_LEVEL_STEP];
     }
 
     public static int GetTimerLevel(int levelCount)
     {
         int timerLevel = levelCount / 9;
-        if (timerLevel > 3)
-            timerLevel = 3;
+        if (timerLevel > MAX_SPEED_LEVEL_STEP)
+            timerLevel = MAX_SPEED_LEVEL_STEP;
 
         return timerLevel;
     }
 
     public static int GetRankLevel(int level)
     {
-        int tempLevel = level / 3 - GetTimerLevel(level);
-        if (tempLevel >= 5)
+        int tempLevel = level / DEF_LEVEL_STEP - GetTimerLevel(level);
+        if (tempLevel >= MAX_LEVEL_STEP)
             tempLevel = 4;
 
         print("templevel :" + tempLevel);

@@ -262,9 +262,9 @@ public class GamePlayManager : MonoBehaviour {
 	public static void LoadGame(){
 		// Range(0,11) gives 0 to 10. The draw repeats until it differs from the current level, so
 		// with IdLevel 4 a roll of 4 is drawn again.
-		int val = Random.Range(0,11);//nilai random game
+		int val = Random.Range(0,ApplicationData.MAX_GAME);//nilai random game
 		while(val == GameStateManager.IdLevel)
-			val = Random.Range(0,11);
+			val = Random.Range(0,ApplicationData.MAX_GAME);
 		GameStateManager.IdLevel = val;
 		if(!GameStateManager.TutorialIsWatched(val)){//belum nonton tutorial
 			instance.LoadIntro();
