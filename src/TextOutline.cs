@@ -75,8 +75,8 @@ public class TextOutline : MonoBehaviour {
 			//do nothing
 		}
 		else{
-			for (int i = 0; i < transform.childCount; i--,i++) {
-				Transform _child = transform.GetChild(i);
+			while (transform.childCount > 0) {
+				Transform _child = transform.GetChild(0);
 				DestroyImmediate(_child.gameObject);
 			}
 		}

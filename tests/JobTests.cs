@@ -1,6 +1,6 @@
 /*
- * One test a job (shared/PLAN.md, "Jobs"), each run from the start's scenes through the player's
- * input, as a player runs it.
+ * One test a job, each run from the start's scenes through the player's input, as a player runs
+ * it.
  */
 using System;
 using System.Collections.Generic;
