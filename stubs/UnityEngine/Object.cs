@@ -320,10 +320,6 @@ namespace UnityEngine {
 		public AudioSource audio {
 			get { return owner.GetComponent<AudioSource>(); }
 		}
-
-		public Collider2D collider2D {
-			get { return owner.GetComponent<Collider2D>(); }
-		}
 	}
 
 	public class Behaviour : Component {

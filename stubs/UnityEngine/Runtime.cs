@@ -31,10 +31,6 @@ namespace UnityEngine {
 			get { return 1f / 60f; }
 		}
 
-		public static float fixedDeltaTime {
-			get { return 0.02f; }
-		}
-
 		public static float timeSinceLevelLoad {
 			get { return now - levelStart; }
 		}
